@@ -437,7 +437,7 @@ public class Game_Details
 		
 		// Only Standard draws the single-player HUD. Modes other than Standard and BattleMode get
 		// no HUD here.
-		if ( (int)Game.m_pInstance.MainGame.GameType == (int)Game_MainGame._GAMETYPE.Standard )
+		if ( (int)Game.m_pInstance.MainGame.GameType == (int)Game_MainGame._GAMETYPE.SinglePlayer )
 		{
 			m_sprTopBar.Render( true );
 			

@@ -27,7 +27,7 @@ public class Game_GameOver
 		
 		float Offset = 0.001f;
 
-		if ( (int)Game.m_pInstance.MainGame.GameType != (int)Game_MainGame._GAMETYPE.Standard )
+		if ( (int)Game.m_pInstance.MainGame.GameType != (int)Game_MainGame._GAMETYPE.SinglePlayer )
 			m_sprGameOver.Load("battlemode/green_youwin.png", new Vector2( Game.m_pInstance.m_fDesignedWidth / 2.0f, Game.m_pInstance.m_fDesignedHeight / 2.0f ), enums._ORIGIN.Center );
 		else
 			m_sprGameOver.Load("hud/gameover.png", new Vector2( Game.m_pInstance.m_fDesignedWidth / 2.0f, Game.m_pInstance.m_fDesignedHeight / 2.0f ), enums._ORIGIN.Center );

@@ -371,7 +371,7 @@ public class Game_HighScore
 			// The check has no touch-state test, unlike the help screen, so a touch in the area
 			// acts without waiting for release.
 			if( m_hspBackBtn.Check(lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && !DisableBackButton && !Moving) 
-				Game.m_pInstance.Title.State = Title._STATE._SCREEN_TITLE;
+				Game.m_pInstance.Title.State = 0;
 
 			if( m_hspPlayAgainBtn.Check( lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && !DisableBackButton && !Moving && EnabledPlayAgainButton) 
 			{	

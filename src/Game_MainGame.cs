@@ -1221,8 +1221,8 @@ public class Game_MainGame
 				{
 					if(Game.m_pInstance.MainGame.GameType == _GAMETYPE.BattleMode)
 					{
-						Vector2 _temp = new Vector2(0.0f, 0.0f);	
-						_mole.MiscOverlay.Load("Textures/moles/medic_stethoscope", _temp, enums._ORIGIN.Center);
+						Vector2 _tempposition = new Vector2(0.0f, 0.0f);	
+						_mole.MiscOverlay.Load("Textures/moles/medic_stethoscope", _tempposition, enums._ORIGIN.Center);
 					}
 					else
 					{
@@ -2829,7 +2829,7 @@ public class Game_MainGame
 			{
 				Touch = Game.m_pInstance.GameController.TouchData(x);
 				
-				if(Touch.m_PrevState == Game_Controller.CTouch._EVEN.PRESSED)
+				if(Touch.m_PrevState == Game_Controller._STATE.Down)
 				{
 					missedclick = true;
 					haveweclickedamole = true;

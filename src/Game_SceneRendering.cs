@@ -61,6 +61,8 @@ public class Game_SceneRendering
     /// </summary>
     public void Initialise(Game_Data _gamedata, Game_MainGame._GAMETYPE _gametype)
     {
+        InitialiseSmokeParticles();
+
         switch (_gametype)
         {
             case Game_MainGame._GAMETYPE.SinglePlayer:
@@ -216,8 +218,16 @@ public class Game_SceneRendering
 
         // Stages draw back to front so nearer hole covers overlap farther ones.
         m_BackStage.Render(true);
+        m_BackHole1.Render(true);
+        m_BackHole2.Render(true);
+        m_BackHole3.Render(true);
         m_MidStage.Render(true);
+        m_MidHole1.Render(true);
+        m_MidHole2.Render(true);
         m_FrontStage.Render(true);
+        m_FrontHole1.Render(true);
+        m_FrontHole2.Render(true);
+        m_FrontHole3.Render(true);
         m_OverlayScene.Render(true);
     }
 

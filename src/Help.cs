@@ -318,7 +318,7 @@ public class Help
             // Render turns back on every frame while help is showing.
             if( m_hspBackBtn.Check( theTouch.m_vPosition.x, theTouch.m_vPosition.y, true ) && theTouch.m_State == Game_Controller._STATE.Down )
             {
-                Game.m_pInstance.Title.State = Game_Title._TITLE.TITLE;
+                Game.m_pInstance.Title.State = 0;
                 Game.m_pInstance.GameController.AllowSwipe = false;
             }
         }

@@ -136,9 +136,9 @@ public class Helpv2
 				lTouch = Game.m_pInstance.GameController.TouchData(i);
 
 				// Menu is checked outside the m_Animating test, so it works even mid-scroll.
-				if( m_hspMenuBtn.Check(lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && lTouch.m_PrevState == enums._TOUCHSTATES._TOUCHSTATE_ENDED ) 
+				if( m_hspMenuBtn.Check(lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && lTouch.m_PrevState == Game_Controller._STATE.Finished ) 
 				{
-                    Game.m_pInstance.Title.State = Title._STATE._SCREEN_TITLE;
+                    Game.m_pInstance.Title.State = 0;
 				}		
 			
 
@@ -146,10 +146,10 @@ public class Helpv2
 				{
 					// The page bounds are checked here as well, so a press on a hidden button's
 					// area at the first or last page does nothing.
-					if( m_hspNextBtn.Check( lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && lTouch.m_PrevState == enums._TOUCHSTATES._TOUCHSTATE_ENDED && ( m_PageViewID < ( m_PageCount - 1 ) ) ) 
+					if( m_hspNextBtn.Check( lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) && lTouch.m_PrevState == Game_Controller._STATE.Finished && ( m_PageViewID < ( m_PageCount - 1 ) ) ) 
 						m_Animating = 2;
 
-					if( m_hspBackBtn.Check( lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) == true && lTouch.m_PrevState == enums._TOUCHSTATES._TOUCHSTATE_ENDED && ( m_PageViewID > 0 ) )
+					if( m_hspBackBtn.Check( lTouch.m_vPosition.x, lTouch.m_vPosition.y, true) == true && lTouch.m_PrevState == Game_Controller._STATE.Finished && ( m_PageViewID > 0 ) )
 						m_Animating = 1;
 
 				}

@@ -274,6 +274,7 @@ public class Game_Title {
 				if( m_State == 0 ) {
 					// If Clear Highscores button is touched then...
 					if( m_hspClearHighscores.Check( Touch.m_vPosition.x, Touch.m_vPosition.y, true ) == true ) {
+						m_HighScore.Clear();
 					}
 
 					// If 'Battle Mode' is touched

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Conversions between the 1024 x 768 design space and the screen.
+/// </summary>
+public class Util
+{
+	public static float WidthDiv()
+	{
+		return (float)Screen.width / Game.m_pInstance.m_fDesignedWidth;
+	}
+
+	public static float HeightDiv()
+	{
+		return (float)Screen.height / Game.m_pInstance.m_fDesignedHeight;
+	}
+
+	/// <summary>
+	/// The centre of the screen in screen pixels.
+	/// </summary>
+	public static Vector2 ScreenCenter()
+	{
+		return new Vector2(Screen.width / 2.0f, Screen.height / 2.0f);
+	}
+
+	/// <summary>
+	/// Reads "x,y" with the invariant culture, e.g. "-1,-1".
+	/// </summary>
+	public static Vector2 Parse2(string _value)
+	{
+		string[] values = _value.Split(',');
+		return new Vector2(float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture));
+	}
+}
