@@ -530,13 +530,16 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		// How many draw calls were made; the host and tests may read or reset it.
-		public static int DrawCalls;
+		/// <summary>
+		/// Told of every draw, for a test that looks at what a frame shows.
+		/// </summary>
+		public static System.Action<Rect, Texture, Color> Drawn;
 
-		// No renderer is written: this only counts the call.
+		// No renderer is written: this draws nothing and only tells Drawn.
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color)
 		{
-			DrawCalls++;
+			if (Drawn != null)
+				Drawn(screenRect, texture, color);
 		}
 	}
 }
