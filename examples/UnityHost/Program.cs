@@ -82,6 +82,8 @@ public static class Program
 
 	private static void Frame(params Touch[] _touches)
 	{
+		if (Application.QuitRequested)
+			return;
 		Input.touches = _touches;
 		m_Game.Update();
 	}
