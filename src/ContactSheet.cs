@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 
 /// <summary>
@@ -28,26 +27,15 @@ public class ContactSheet
 
 	public Texture2D Texture;
 
-	public ContactSheet() : this("ContactSheet")
+	public ContactSheet()
 	{
-	}
-
-	public ContactSheet(string _resource)
-	{
-		TextAsset textAsset = (TextAsset)Resources.Load(_resource, typeof(TextAsset));
-
-		XmlDocument document = new XmlDocument();
-		XmlReaderSettings settings = new XmlReaderSettings();
-		settings.XmlResolver = null;
-		document.Load(XmlReader.Create(new MemoryStream(textAsset.bytes), settings));
-
-		XmlNode root = document.SelectSingleNode("ContactSheet");
+		XmlNode root = Util.LoadXml("ContactSheet").SelectSingleNode("ContactSheet");
 		Texture = Resources.Load(root.Attributes["Texture"].Value, typeof(Texture2D)) as Texture2D;
 
 		foreach (XmlNode node in root.SelectNodes("Image"))
 		{
 			ContactSheet_Image image = new ContactSheet_Image();
-			Rect pixels = new Rect(Number(node, "X"), Number(node, "Y"), Number(node, "Width"), Number(node, "Height"));
+			Rect pixels = new Rect(Util.Number(node, "X"), Util.Number(node, "Y"), Util.Number(node, "Width"), Util.Number(node, "Height"));
 			image.Sheet = this;
 			image.Size = new Vector2(pixels.width, pixels.height);
 			image.UV = new Rect(pixels.x / Texture.width, pixels.y / Texture.height, pixels.width / Texture.width, pixels.height / Texture.height);
@@ -63,10 +51,5 @@ public class ContactSheet
 		ContactSheet_Image image;
 		m_Images.TryGetValue(_name, out image);
 		return image;
-	}
-
-	private static float Number(XmlNode _node, string _attribute)
-	{
-		return float.Parse(_node.Attributes[_attribute].Value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 
 /// <summary>
@@ -52,24 +51,17 @@ public class LargeBitmapFont : Baseitem
 
 	public void InitialiseFromXml(string _resource)
 	{
-		TextAsset textAsset = (TextAsset)Resources.Load(_resource, typeof(TextAsset));
-
-		XmlDocument document = new XmlDocument();
-		XmlReaderSettings settings = new XmlReaderSettings();
-		settings.XmlResolver = null;
-		document.Load(XmlReader.Create(new MemoryStream(textAsset.bytes), settings));
-
-		XmlNode root = document.SelectSingleNode("Font");
+		XmlNode root = Util.LoadXml(_resource).SelectSingleNode("Font");
 		m_Texture = Resources.Load(root.Attributes["Texture"].Value, typeof(Texture2D)) as Texture2D;
-		m_DefaultLetterWidth = Number(root, "Width");
-		m_DefaultLetterHeight = Number(root, "Height");
+		m_DefaultLetterWidth = Util.Number(root, "Width");
+		m_DefaultLetterHeight = Util.Number(root, "Height");
 
 		m_Glyphs.Clear();
 		foreach (XmlNode node in root.SelectNodes("Glyph"))
 		{
 			Glyph glyph = new Glyph();
-			glyph.m_Size = new Vector2(Number(node, "Width"), Number(node, "Height"));
-			glyph.m_UV = new Rect(Number(node, "X") / m_Texture.width, Number(node, "Y") / m_Texture.height, glyph.m_Size.x / m_Texture.width, glyph.m_Size.y / m_Texture.height);
+			glyph.m_Size = new Vector2(Util.Number(node, "Width"), Util.Number(node, "Height"));
+			glyph.m_UV = new Rect(Util.Number(node, "X") / m_Texture.width, Util.Number(node, "Y") / m_Texture.height, glyph.m_Size.x / m_Texture.width, glyph.m_Size.y / m_Texture.height);
 			m_Glyphs[node.Attributes["Char"].Value[0]] = glyph;
 		}
 
@@ -159,10 +151,5 @@ public class LargeBitmapFont : Baseitem
 			Rect rect = m_Letters[i];
 			DrawTexture(ScreenRect(new Vector2(rect.x + offset.x, rect.y + offset.y), new Vector2(rect.width, rect.height)), m_Texture, m_LetterGlyphs[i].m_UV);
 		}
-	}
-
-	private static float Number(XmlNode _node, string _attribute)
-	{
-		return float.Parse(_node.Attributes[_attribute].Value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }

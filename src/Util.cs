@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.IO;
+using System.Xml;
 
 /// <summary>
 /// Conversions between the 1024 x 768 design space and the screen.
@@ -30,5 +32,27 @@ public class Util
 	{
 		string[] values = _value.Split(',');
 		return new Vector2(float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	/// <summary>
+	/// Reads an XML text asset from Resources, without fetching anything it names.
+	/// </summary>
+	public static XmlDocument LoadXml(string _resource)
+	{
+		TextAsset textAsset = (TextAsset)Resources.Load(_resource, typeof(TextAsset));
+
+		XmlReaderSettings settings = new XmlReaderSettings();
+		settings.XmlResolver = null;
+		XmlDocument document = new XmlDocument();
+		document.Load(XmlReader.Create(new MemoryStream(textAsset.bytes), settings));
+		return document;
+	}
+
+	/// <summary>
+	/// A number attribute, read with the invariant culture.
+	/// </summary>
+	public static float Number(XmlNode _node, string _attribute)
+	{
+		return float.Parse(_node.Attributes[_attribute].Value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }
