@@ -262,14 +262,15 @@ public class Game_Details
 		LivesAttacker = 3;
 		Score = 0;
 		
-		// With a StartLevel set, play resumes from that level's stored score and defender lives.
-		// Otherwise play starts fresh from level 0 with a score of 0.
+		// With a StartLevel set, play resumes from that level's stored score and defender lives,
+		// once. Otherwise play starts fresh from level 0 with a score of 0.
 		Level = 0;
 		if ( StartLevel > 0 )
 		{
 			Level = StartLevel;
 			Score = StartScore;
 			LivesDefender = StartLives;
+			StartLevel = 0;
 		}
 		
 		LevelMoleCount = 0;

@@ -2672,7 +2672,7 @@ public class Game_MainGame
 						}
 					}
 					
-					if(TempMole.AllowedToBeClicked == true && TempMole.State != MoleState.Pressed && TempMole.State != MoleState.ThrowingHat && TempMole.FiredGun == false)
+					if(TempMole.AllowedToBeClicked == true && TempMole.State != MoleState.Pressed && TempMole.FiredGun == false)
 					{
 						if(TempMole.State != MoleState.Pressed && TempMole.State != MoleState.ThrowingHat)
 						{
