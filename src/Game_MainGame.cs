@@ -3032,9 +3032,10 @@ public class Game_MainGame
 						}
 					}
 					
-					// Each touch that hits nothing is kept so a finger mark can be drawn for it.
-					// They are drawn only when no mole at all was hit this frame.
-					if(missedclick == true)
+					// Each touch that hits nothing is kept once, on the last side's pass, so a
+					// finger mark can be drawn for it. They are drawn only when no mole at all was
+					// hit this frame.
+					if(missedclick == true && i == _maxcount - 1)
 					{
 						m_MissedClicks.Add(new Vector2(Touch.m_vPosition.x, Touch.m_vPosition.y));
 					}
