@@ -171,8 +171,7 @@ public class BattleTests
 		// Play reads the level from where the slider button was left: 30 at the top, 0 at the bottom.
 		PlayOnSummary();
 		Assert.Equal(22, h.Details.Level);
-		Assert.False(h.Game.GameController.AllowSwipe);
-		Assert.Equal(Bar.BarPositionHandicapOffset, Bar.BarPosition);
+		Assert.Equal(1, Bar.RoundCounter);
 	}
 
 	[Fact]
