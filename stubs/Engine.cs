@@ -57,19 +57,6 @@ namespace UnityEngine
 			get { return m_Bytes; }
 		}
 
-		// The bytes read as UTF-8, without a byte order mark.
-		public string text
-		{
-			get
-			{
-				string s = Encoding.UTF8.GetString(m_Bytes);
-				if (s.Length > 0 && s[0] == '\uFEFF')
-				{
-					s = s.Substring(1);
-				}
-				return s;
-			}
-		}
 	}
 
 	public class Texture : Object
@@ -393,11 +380,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return Values().ContainsKey(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Values().Clear();
 		}
 
 		public static void Save()

@@ -14,11 +14,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero
-		{
-			get { return new Vector2(0f, 0f); }
-		}
-
 		public float magnitude
 		{
 			get { return (float)System.Math.Sqrt(x * x + y * y); }
@@ -109,71 +104,6 @@ namespace UnityEngine
 			this.y = y;
 			this.z = 0f;
 		}
-
-		public static Vector3 zero
-		{
-			get { return new Vector3(0f, 0f, 0f); }
-		}
-
-		public float magnitude
-		{
-			get { return (float)System.Math.Sqrt(x * x + y * y + z * z); }
-		}
-
-		public static Vector3 operator +(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-		}
-
-		public static Vector3 operator -(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		}
-
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
-		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator /(Vector3 a, float d)
-		{
-			return new Vector3(a.x / d, a.y / d, a.z / d);
-		}
-
-		public static bool operator ==(Vector3 a, Vector3 b)
-		{
-			return a.x == b.x && a.y == b.y && a.z == b.z;
-		}
-
-		public static bool operator !=(Vector3 a, Vector3 b)
-		{
-			return !(a == b);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Vector3 && this == (Vector3)other;
-		}
-
-		public override int GetHashCode()
-		{
-			return System.HashCode.Combine(x, y, z);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-		}
 	}
 
 	public struct Vector4
@@ -204,11 +134,6 @@ namespace UnityEngine
 		public static Vector4 operator *(Vector4 a, float d)
 		{
 			return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-		}
-
-		public static Vector4 operator /(Vector4 a, float d)
-		{
-			return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
 		}
 
 		// Straight-line blend from a (t = 0) to b (t = 1); t is not clamped.
@@ -305,54 +230,18 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = 1f;
-		}
-
 		public static Color white
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
 
-		public static Color black
-		{
-			get { return new Color(0f, 0f, 0f, 1f); }
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)System.Math.PI;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
-
 		public static float Abs(float f)
 		{
 			return System.Math.Abs(f);
-		}
-
-		public static int Abs(int value)
-		{
-			return System.Math.Abs(value);
-		}
-
-		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b)
-		{
-			return a < b ? a : b;
 		}
 
 		public static float Max(float a, float b)
@@ -360,25 +249,7 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
-		public static int Max(int a, int b)
-		{
-			return a > b ? a : b;
-		}
-
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				return min;
-			}
-			if (value > max)
-			{
-				return max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{
@@ -400,21 +271,6 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t)
 		{
 			return a + (b - a) * Clamp01(t);
-		}
-
-		public static float Sin(float f)
-		{
-			return (float)System.Math.Sin(f);
-		}
-
-		public static float Cos(float f)
-		{
-			return (float)System.Math.Cos(f);
-		}
-
-		public static float Sqrt(float f)
-		{
-			return (float)System.Math.Sqrt(f);
 		}
 
 		public static int FloorToInt(float f)
