@@ -23,6 +23,22 @@ public class Game_KeyboardEntry
 
 	public bool Showing { get { return m_Showing; } }
 
+	public Game_KeyboardEntry()
+	{
+		// Three rows of nine keys, 90 apart.
+		for (int i = 0; i < m_Letters.Length; i++)
+		{
+			HotSpot key = new HotSpot();
+			key.AddArea(new Rect(107 + (i % 9) * 90, 335 + (i / 9) * 90, 80, 80), false);
+			m_hspLetters.Add(key);
+		}
+		m_hspDelete.AddArea(new Rect(302, 600, 180, 60), false);
+		m_hspDone.AddArea(new Rect(542, 600, 180, 60), false);
+
+		m_sprDelete.Load("keyboard/delete.png", new Vector2(392, 630), enums._ORIGIN.Center);
+		m_sprDone.Load("keyboard/done.png", new Vector2(632, 630), enums._ORIGIN.Center);
+	}
+
 	/// <summary>
 	/// Opens the page for the high-score row _position from the top.
 	/// </summary>
@@ -31,21 +47,6 @@ public class Game_KeyboardEntry
 		Game_HighScore highScore = Game.m_pInstance.Title.HighScore;
 
 		m_sprPage.Load("keyboard/" + _page + ".png", new Vector2(512, 470), enums._ORIGIN.Center);
-		m_sprDelete.Load("keyboard/delete.png", new Vector2(392, 630), enums._ORIGIN.Center);
-		m_sprDone.Load("keyboard/done.png", new Vector2(632, 630), enums._ORIGIN.Center);
-
-		// Three rows of nine keys, 90 apart.
-		m_hspLetters.Clear();
-		for (int i = 0; i < m_Letters.Length; i++)
-		{
-			HotSpot key = new HotSpot();
-			key.AddArea(new Rect(107 + (i % 9) * 90, 335 + (i / 9) * 90, 80, 80), false);
-			m_hspLetters.Add(key);
-		}
-		m_hspDelete = new HotSpot();
-		m_hspDelete.AddArea(new Rect(302, 600, 180, 60), false);
-		m_hspDone = new HotSpot();
-		m_hspDone.AddArea(new Rect(542, 600, 180, 60), false);
 
 		m_Row = highScore.HighScoreDataPtr.Count - 1 - _position;
 		m_Name = string.Empty;

@@ -178,7 +178,7 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void NameEntryNeedsALetterAndTakesAtMostEight()
+	public void NameEntryNeedsALetterTakesAtMostEightAndDeletesTheLast()
 	{
 		Harness h = new Harness();
 		GameOver(h, 100000);
@@ -193,8 +193,11 @@ public class TitleTests
 
 		foreach (char letter in "ABCDEFGHI")
 			TypeLetter(h, letter);
-		TapDone(h);
 		Assert.Equal("ABCDEFGH", top.Name);
+		h.Tap(392, 630);
+		TypeLetter(h, 'Z');
+		TapDone(h);
+		Assert.Equal("ABCDEFGZ", top.Name);
 		Assert.Equal(1, h.Game.Title.State);
 	}
 
