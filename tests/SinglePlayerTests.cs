@@ -218,7 +218,7 @@ public class SinglePlayerTests
 	}
 
 	[Fact]
-	public void GunnerNotHitFiresOnceAndCostsALifeButAKilledGunnerDoesNot()
+	public void GunnerNotHitFiresWithSmokeAndCostsALifeButAKilledGunnerDoesNot()
 	{
 		Harness h = new Harness(3);
 		Only(h, "Gunner");
@@ -230,9 +230,26 @@ public class SinglePlayerTests
 
 		Game_MainGame.MoleData gunner = WaitForMole(h, "gunner", Game_MainGame.MoleState.Upright);
 		h.WaitFor(delegate { return gunner.FiredGun; });
-		h.Frame();
+		Assert.True(SmokeDrawnAtHole(h, gunner.ID) >= 10);
 		Assert.Equal(2, h.Details.LivesDefender);
 		Assert.False(killed.FiredGun);
+	}
+
+	// The draws of one frame centred within 5 pixels of the hole's smoke spot.
+	private static int SmokeDrawnAtHole(Harness _h, int _id)
+	{
+		Vector2[] spots = { new Vector2(178, 638), new Vector2(512, 638), new Vector2(850, 638), new Vector2(362, 490), new Vector2(670, 490), new Vector2(226, 389), new Vector2(514, 389), new Vector2(808, 389) };
+		int count = 0;
+		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { if ((new Vector2(r.x + r.width / 2, r.y + r.height / 2) - spots[_id]).magnitude < 5) count++; };
+		try
+		{
+			_h.Frame();
+		}
+		finally
+		{
+			Graphics.Drawn = null;
+		}
+		return count;
 	}
 
 	[Fact]
