@@ -22,7 +22,12 @@ public class Harness
 			folder = Path.GetDirectoryName(folder);
 
 		Resources.Folder = Path.Combine(folder, "Resources");
-		PlayerPrefs.FilePath = _prefs ?? Path.GetTempFileName();
+		if (_prefs == null)
+		{
+			_prefs = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt");
+			File.Delete(_prefs);
+		}
+		PlayerPrefs.FilePath = _prefs;
 		Application.QuitRequested = false;
 		Screen.width = 1024;
 		Screen.height = 768;
