@@ -127,7 +127,7 @@ namespace UnityEngine
 
 		private static TextAsset LoadText(string path)
 		{
-			string file = FindFile(path, s_TextExtensions, true);
+			string file = FindFile(path, s_TextExtensions);
 			if (file == null)
 			{
 				return null;
@@ -140,22 +140,13 @@ namespace UnityEngine
 		// The size comes from the PNG header: width and height, big-endian, at bytes 16 to 23.
 		private static Texture2D LoadTexture(string path)
 		{
-			string file = FindFile(path, s_ImageExtensions, false);
+			string file = FindFile(path, s_ImageExtensions);
 			if (file == null)
 			{
 				return null;
 			}
-			byte[] header = new byte[24];
-			int count = 0;
-			using (FileStream stream = File.OpenRead(file))
-			{
-				int read;
-				while (count < header.Length && (read = stream.Read(header, count, header.Length - count)) > 0)
-				{
-					count += read;
-				}
-			}
-			if (count < header.Length || header[0] != 0x89 || header[1] != 'P' || header[2] != 'N' || header[3] != 'G'
+			byte[] header = File.ReadAllBytes(file);
+			if (header.Length < 24 || header[0] != 0x89 || header[1] != 'P' || header[2] != 'N' || header[3] != 'G'
 				|| header[12] != 'I' || header[13] != 'H' || header[14] != 'D' || header[15] != 'R')
 			{
 				throw new InvalidDataException("Not a PNG image: " + file);
@@ -167,7 +158,7 @@ namespace UnityEngine
 
 		private static AudioClip LoadSound(string path)
 		{
-			string file = FindFile(path, s_SoundExtensions, false);
+			string file = FindFile(path, s_SoundExtensions);
 			if (file == null)
 			{
 				return null;
@@ -182,14 +173,9 @@ namespace UnityEngine
 			return (data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3];
 		}
 
-		// The path with one of the extensions added, or the file as named when its own extension is
-		// one of them (for text: any extension that is not an image's or a sound's).
-		private static string FindFile(string path, string[] extensions, bool anyOtherExtension)
+		// The path with one of the extensions added, or null.
+		private static string FindFile(string path, string[] extensions)
 		{
-			if (string.IsNullOrEmpty(path))
-			{
-				return null;
-			}
 			string basePath = Path.Combine(Folder, path.Replace('/', Path.DirectorySeparatorChar));
 			foreach (string extension in extensions)
 			{
@@ -198,21 +184,7 @@ namespace UnityEngine
 					return basePath + extension;
 				}
 			}
-			string own = Path.GetExtension(basePath).ToLowerInvariant();
-			if (own.Length == 0 || !File.Exists(basePath))
-			{
-				return null;
-			}
-			bool matches;
-			if (anyOtherExtension)
-			{
-				matches = System.Array.IndexOf(s_ImageExtensions, own) < 0 && System.Array.IndexOf(s_SoundExtensions, own) < 0;
-			}
-			else
-			{
-				matches = System.Array.IndexOf(extensions, own) >= 0;
-			}
-			return matches ? basePath : null;
+			return null;
 		}
 	}
 

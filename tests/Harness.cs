@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -87,6 +88,24 @@ public class Harness
 		touch.position = new Vector2(_x, Screen.height - _y);
 		touch.phase = _phase;
 		return touch;
+	}
+
+	/// <summary>
+	/// What is drawn while _action runs: each draw's screen rectangle, its centre and its colour.
+	/// </summary>
+	public static List<(Rect Rect, Vector2 Centre, Color Colour)> Draws(Action _action)
+	{
+		List<(Rect, Vector2, Color)> draws = new List<(Rect, Vector2, Color)>();
+		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { draws.Add((r, new Vector2(r.x + r.width / 2, r.y + r.height / 2), c)); };
+		try
+		{
+			_action();
+		}
+		finally
+		{
+			Graphics.Drawn = null;
+		}
+		return draws;
 	}
 
 	/// <summary>

@@ -154,21 +154,15 @@ public class LayerTests
 		font.UpdatePosition();
 		Assert.Equal((one + zero) * 0.5f - 4, font.Size.x, 3);
 
-		List<Rect> drawn = new List<Rect>();
-		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { drawn.Add(r); };
-		try
+		var drawn = Harness.Draws(delegate
 		{
 			font.Position = new Vector2(500, 100);
 			font.Render(false);
 			font.Alignment = LargeBitmapFont._Alignment.RIGHT;
 			font.Render(false);
-		}
-		finally
-		{
-			Graphics.Drawn = null;
-		}
-		Assert.Equal(500, drawn[0].x, 3);
-		Assert.Equal(500 - font.Size.x, drawn[2].x, 3);
+		});
+		Assert.Equal(500, drawn[0].Rect.x, 3);
+		Assert.Equal(500 - font.Size.x, drawn[2].Rect.x, 3);
 	}
 
 	[Fact]
@@ -271,29 +265,16 @@ public class LayerTests
 	{
 		Harness h = new Harness();
 		h.Game.FrameTick = 0.1f;
-		List<Color> drawn = new List<Color>();
-		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { drawn.Add(c); };
-		try
+		foreach (bool loop in new bool[] { false, true })
 		{
-			foreach (bool loop in new bool[] { false, true })
-			{
-				UIParticleSystem system = new UIParticleSystem();
-				new Game_SceneRendering().SetGunSystemData(system);
-				system.Loop = loop;
-				system.Reset();
-				drawn.Clear();
+			UIParticleSystem system = new UIParticleSystem();
+			new Game_SceneRendering().SetGunSystemData(system);
+			system.Loop = loop;
+			system.Reset();
+			Assert.Equal(10, Harness.Draws(delegate { system.Render(true); }).Count);
+			for (int i = 0; i < 8; i++)
 				system.Render(true);
-				Assert.Equal(10, drawn.Count);
-				for (int i = 0; i < 8; i++)
-					system.Render(true);
-				drawn.Clear();
-				system.Render(true);
-				Assert.Equal(loop ? 10 : 0, drawn.Count);
-			}
-		}
-		finally
-		{
-			Graphics.Drawn = null;
+			Assert.Equal(loop ? 10 : 0, Harness.Draws(delegate { system.Render(true); }).Count);
 		}
 	}
 
@@ -309,21 +290,15 @@ public class LayerTests
 		system.AddAlphaTable(Graph(false, 0, 0, 0.5f, 0.8f, 1, 0));
 		system.Reset();
 
-		List<float> alphas = new List<float>();
-		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { alphas.Add(c.a); };
-		try
+		h.Game.FrameTick = 0.5f;
+		var drawn = Harness.Draws(delegate
 		{
-			h.Game.FrameTick = 0.5f;
 			system.Render(true);
 			system.Render(true);
 			system.Render(true);
-		}
-		finally
-		{
-			Graphics.Drawn = null;
-		}
-		Assert.Equal(0.4f, alphas[0], 3);
-		Assert.Equal(0.8f, alphas[1], 3);
-		Assert.Equal(0.4f, alphas[2], 3);
+		});
+		Assert.Equal(0.4f, drawn[0].Colour.a, 3);
+		Assert.Equal(0.8f, drawn[1].Colour.a, 3);
+		Assert.Equal(0.4f, drawn[2].Colour.a, 3);
 	}
 }

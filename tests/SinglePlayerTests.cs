@@ -159,12 +159,9 @@ public class SinglePlayerTests
 		h.WaitFor(delegate { return h.Main.State == Game_MainGame._MAINGAME.SummaryScreen; });
 		int misses = h.Details.MolesMissed + h.Main.MedicsHit + h.Main.WhiteFlagsHits;
 		int bonus = h.Details.SpeedScore + Math.Max(0, 200 - misses * 10) + h.Details.BonusScore;
-		Rect rank = new Rect();
-		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { if (Mathf.Abs(r.x + r.width / 2 - 488) < 0.5f && Mathf.Abs(r.y + r.height / 2 - 290) < 0.5f) rank = r; };
-		h.Wait(2.1f);
-		Graphics.Drawn = null;
+		var drawn = Harness.Draws(delegate { h.Wait(2.1f); });
 		Assert.Equal(score + bonus, h.Details.Score);
-		Assert.True(rank.width > 0, "the rank badge is drawn");
+		Assert.True(drawn.Exists(d => (d.Centre - new Vector2(488, 290)).magnitude < 0.5f && d.Rect.width > 0), "the rank badge is drawn");
 
 		h.Tap(711, 580);
 		h.WaitFor(delegate { return h.Main.State == Game_MainGame._MAINGAME.Playing; });
@@ -239,17 +236,7 @@ public class SinglePlayerTests
 	private static int SmokeDrawnAtHole(Harness _h, int _id)
 	{
 		Vector2[] spots = { new Vector2(178, 638), new Vector2(512, 638), new Vector2(850, 638), new Vector2(362, 490), new Vector2(670, 490), new Vector2(226, 389), new Vector2(514, 389), new Vector2(808, 389) };
-		int count = 0;
-		Graphics.Drawn = delegate(Rect r, Texture t, Color c) { if ((new Vector2(r.x + r.width / 2, r.y + r.height / 2) - spots[_id]).magnitude < 5) count++; };
-		try
-		{
-			_h.Frame();
-		}
-		finally
-		{
-			Graphics.Drawn = null;
-		}
-		return count;
+		return Harness.Draws(delegate { _h.Frame(); }).FindAll(d => (d.Centre - spots[_id]).magnitude < 5).Count;
 	}
 
 	[Fact]

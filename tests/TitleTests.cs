@@ -35,27 +35,11 @@ public class TitleTests
 		_h.Wait(2 * Harness.FrameTime);
 	}
 
-	// The draws of one frame.
-	private static List<Rect> Draws(Harness _h)
-	{
-		List<Rect> draws = new List<Rect>();
-		Graphics.Drawn = delegate(Rect _rect, Texture _texture, Color _colour) { draws.Add(_rect); };
-		try
-		{
-			_h.Frame();
-		}
-		finally
-		{
-			Graphics.Drawn = null;
-		}
-		return draws;
-	}
-
 	// The help page on screen: the index, among the full-screen page draws, of the one at x 0.
 	private static int HelpPage(Harness _h)
 	{
-		List<Rect> pages = Draws(_h).FindAll(delegate(Rect _r) { return _r.width == 1024 && _r.height == 768; });
-		return pages.FindIndex(delegate(Rect _r) { return Mathf.Abs(_r.x) < 1; });
+		var pages = Harness.Draws(delegate { _h.Frame(); }).FindAll(d => d.Rect.width == 1024 && d.Rect.height == 768);
+		return pages.FindIndex(d => Mathf.Abs(d.Rect.x) < 1);
 	}
 
 	[Fact]
@@ -63,21 +47,8 @@ public class TitleTests
 	{
 		Harness h = new Harness();
 		AudioSource music = GameObject.Find("Audio").audio;
-		int smoke = 0;
-		Graphics.Drawn = delegate(Rect _rect, Texture _texture, Color _colour)
-		{
-			// Smoke: faint (alpha at most 0.3), rising from (190, 197).
-			if (_colour.a <= 0.3f && Mathf.Abs(_rect.x + _rect.width / 2 - 190) < 30 && _rect.y + _rect.height / 2 < 200)
-				smoke++;
-		};
-		try
-		{
-			h.Wait(1.0f);
-		}
-		finally
-		{
-			Graphics.Drawn = null;
-		}
+		// Smoke: faint (alpha at most 0.3), rising from (190, 197).
+		int smoke = Harness.Draws(delegate { h.Wait(1.0f); }).FindAll(d => d.Colour.a <= 0.3f && Mathf.Abs(d.Centre.x - 190) < 30 && d.Centre.y < 200).Count;
 
 		Assert.Equal(0, h.Game.Title.State);
 		Assert.True(music.isPlaying);
