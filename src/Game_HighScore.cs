@@ -203,7 +203,7 @@ public class Game_HighScore
 			lData.Score = 0;
 			lData.Level = 0;
 			lData.FontScore.Text(lData.Score.ToString("00000000"));
-			lData.FontLevel.Text(lData.Level.ToString("00"));
+			lData.FontLevel.Text((lData.Level+1).ToString("00"));
 			lData.FontName.Text(lData.Name);
 			
 			// The cleared values are written to PlayerPrefs at once, so the reset survives a
@@ -259,16 +259,16 @@ public class Game_HighScore
 			lData.FontName.Dirty = true;
 		}
 
+		UpdateRankImages();
 		Save();
 	}
 
 	/// <summary>
-	/// Any score equal to or above the lowest entry counts as in the list, but InsertScore rejects
-	/// an exact tie with the lowest.
+	/// Only a score above the lowest entry counts as in the list, as InsertScore takes it.
 	/// </summary>
 	public bool IsScoreWithinList(int _score)
 	{
-		if(_score >= m_Data[0].Score) 
+		if(_score > m_Data[0].Score) 
 			return true;
 
 		return false;
@@ -447,9 +447,8 @@ public class Game_HighScore
 			_sprite.Load("highscore/highscore_brigadier.png");
 		}
 
-        // Below 500 the badge is hidden, but nothing here sets it visible again when the score
-        // rises.
-        if (_score < 500) _sprite.Visible = false;
+        // Below 500 the badge is hidden.
+        _sprite.Visible = _score >= 500;
 	}
 
 	/// <summary>

@@ -2127,13 +2127,6 @@ public class Game_MainGame
 	
 	private void CreateMole(int _forcedhole = -1, int _forcedmole = -1, bool _bonusmole = false)
 	{
-		if(_bonusmole == false)
-		{
-			// Bonus wave moles are not counted, so frenzy waves never change the miss percentage
-			// on the target bar.
-			Game.m_pInstance.MainGame.GameDetails.LevelMoleCount++;
-		}
-		
 		Game_Data.LevelData _leveldata = Game.m_pInstance.GameData.LevelDataID(Game.m_pInstance.MainGame.GameDetails.Level);
 		List<Game_Data.LevelMoleData> _percentages = _leveldata.PercentageMoleData;
 		
@@ -2192,6 +2185,13 @@ public class Game_MainGame
 		
 		if(createmole == true)
 		{
+			if(_bonusmole == false)
+			{
+				// Bonus wave moles are not counted, so frenzy waves never change the miss
+				// percentage on the target bar.
+				Game.m_pInstance.MainGame.GameDetails.LevelMoleCount++;
+			}
+
 			// The hole scale from the layout sizes the hat and face offsets. The base graphic
 			// scale is set separately by the animation.
 			double _tempscale = Game.m_pInstance.GameData.LevelLayoutID(0).Items[_rndhole].Scale;
@@ -2833,6 +2833,7 @@ public class Game_MainGame
 				{
 					missedclick = true;
 					haveweclickedamole = true;
+					weclick = true;
 
 					// Touch areas are measured against a 1024-wide reference. In battle mode,
 					// touches in the central band from 368 to 667 of that width are ignored. In

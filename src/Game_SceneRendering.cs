@@ -204,10 +204,10 @@ public class Game_SceneRendering
 
     public void Render()
     {
-        // Network play draws no Hud sprite here, although Initialise loads one for it.
         switch (Game.m_pInstance.MainGame.GameType)
         {
             case Game_MainGame._GAMETYPE.SinglePlayer:
+            case Game_MainGame._GAMETYPE.MultiPlayerNetwork:
                 m_sprBackHoleBehind.Render(true);
                 break;
             case Game_MainGame._GAMETYPE.BattleMode:

@@ -87,12 +87,12 @@ public class Game_SpinningStars
     }
 
     /// <summary>
-    /// Adds a StarFrame without calling CreateFrame on it, so its texture and sheet data stay null
-    /// and Render leaves the sprite texture as loaded.
+    /// Adds a StarFrame loaded from _filename to the stage's frames.
     /// </summary>
     private void CreateFrame(_Stage _type, string _filename)
     {
         StarFrame sFrame = new StarFrame();
+        sFrame.CreateFrame(_filename);
 
         if (_type == _Stage.Back)
         {
@@ -137,7 +137,7 @@ public class Game_SpinningStars
             }
         }
 
-        Stars.Scale = 1;
+        Stars.Scale = _scale;
         Stars.Size = new Vector2(128, 32);
         Stars.Position = s;
 

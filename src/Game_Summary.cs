@@ -341,7 +341,10 @@ public class Game_Summary
 					else
 					{
 						m_Title.Load("summary/plumlucky.png", new Vector2(502, 162), enums._ORIGIN.Center);
-						Game.m_pInstance.MainGame.PlaySound("Audio/summary/plumLucky", 1.0f);
+						if(Game.m_pInstance.MainGame.GameType == Game_MainGame._GAMETYPE.SinglePlayer)
+						{
+							Game.m_pInstance.MainGame.PlaySound("Audio/summary/plumLucky", 1.0f);
+						}
 					}
 				}
 				// Job done
@@ -511,6 +514,10 @@ public class Game_Summary
 
 		Game.m_pInstance.MainGame.GameDetails.GeneralHatPercentage++;
 
+		// Each mode adds its own touch areas below, so those of the last summary are dropped.
+		m_hspQuit = new HotSpot();
+		m_hspPlay = new HotSpot();
+
 		if(Game.m_pInstance.MainGame.GameType == Game_MainGame._GAMETYPE.BattleMode)
 		{
 			// Play summary cockney
@@ -586,8 +593,7 @@ public class Game_Summary
 		}
 		else
 		{
-			// Touch areas are added on every Start. The battle branch adds scaled, rotated areas
-			// instead of these fixed ones.
+			// The battle branch adds scaled, rotated areas instead of these fixed ones.
 			m_hspQuit.AddArea(new Rect(503, 549, 81, 63), false);
 			m_hspPlay.AddArea(new Rect(620, 549, 182, 63), false);
 		}

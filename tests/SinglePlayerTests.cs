@@ -104,6 +104,16 @@ public class SinglePlayerTests
 		Assert.Equal(0, h.Details.Score);
 		Assert.Equal(1, h.Details.MolesMissed);
 		Assert.Equal(time - 0.25 - 2 * Harness.FrameTime, h.Details.LevelBar.TimeLeft, 3);
+
+		// With every hole taken no mole rises, and none is counted towards the target bar.
+		foreach (Game_MainGame.MoleData m in Moles(h))
+		{
+			m.BaseGraphic.DeleteAnims();
+			m.State = Game_MainGame.MoleState.Upright;
+		}
+		int count = h.Details.LevelMoleCount;
+		h.Wait(2.5f);
+		Assert.Equal(count, h.Details.LevelMoleCount);
 	}
 
 	[Fact]

@@ -185,6 +185,11 @@ public class TitleTests
 		Harness again = new Harness(1, prefs);
 		foreach (Game_HighScore.HighScoreData row in again.Game.Title.HighScore.HighScoreDataPtr)
 			Assert.Equal(0, row.Score);
+
+		// The cleared rows hide their rank badge; a new score of 500 or more shows it again.
+		Assert.False(again.Game.Title.HighScore.HighScoreDataPtr[9].Rank.Visible);
+		GameOver(again, 2010);
+		Assert.True(again.Game.Title.HighScore.HighScoreDataPtr[9].Rank.Visible);
 		File.Delete(prefs);
 	}
 }
