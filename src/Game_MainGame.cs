@@ -2833,7 +2833,7 @@ public class Game_MainGame
 				{
 					missedclick = true;
 					haveweclickedamole = true;
-					weclick = true;
+					bool weclickthistouch = true;
 
 					// Touch areas are measured against a 1024-wide reference. In battle mode,
 					// touches in the central band from 368 to 667 of that width are ignored. In
@@ -2845,6 +2845,7 @@ public class Game_MainGame
 						if(Touch.m_vPosition.x >= (368*_screenratio) && Touch.m_vPosition.x <= (667*_screenratio))
 						{
 							weclick = false;
+							weclickthistouch = false;
 						}
 					}
 					else
@@ -2852,12 +2853,13 @@ public class Game_MainGame
 						if(Touch.m_vPosition.y >= (Screen.height - 160) && Touch.m_vPosition.x <= (180))
 						{
 							weclick = false;
+							weclickthistouch = false;
 						}
 					}
 					
 					foreach(MoleData TempMole in m_pMoles)
 					{
-						if(TempMole.AllowedToBeClicked == true && weclick == true)
+						if(TempMole.AllowedToBeClicked == true && weclickthistouch == true)
 						{
 							if(TempMole.MolePtr.Name.IndexOf("parachute", System.StringComparison.OrdinalIgnoreCase) == -1)
 							{
